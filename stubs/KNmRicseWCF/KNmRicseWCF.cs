@@ -126,7 +126,7 @@ namespace Kactus
 
         public int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
-            Escribir("ProgramLogin", pDataIN);
+            Escribir("ProgramLogin", (object)pDataIN);
             pDataOUT = null;
             if (pDataIN.Length < 2 || !Equals(pDataIN[0], g_usuario) || !Equals(pDataIN[1], g_clave))
             {
@@ -140,7 +140,7 @@ namespace Kactus
 
         public int Generic(object[] pDataIN, out object[] pDataOUT)
         {
-            Escribir("Generic", pDataIN);
+            Escribir("Generic", (object)pDataIN);
             pDataOUT = pDataIN;
             return 0;
         }
@@ -164,18 +164,18 @@ namespace Kactus
 
         public int GenerarRMT(object[] pDataIN)
         {
-            Escribir("GenerarRMT", pDataIN);
+            Escribir("GenerarRMT", (object)pDataIN);
             return pDataIN.Length;
         }
 
         public void AsignaEmpresa(object[] pDataIN)
         {
-            Escribir("AsignaEmpresa", pDataIN);
+            Escribir("AsignaEmpresa", (object)pDataIN);
         }
 
         public int EjecutarSQL(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
-            Escribir("EjecutarSQL", pDataIN);
+            Escribir("EjecutarSQL", (object)pDataIN);
             pDataOUT = pDataIN;
             pStError = "";
             return 0;
