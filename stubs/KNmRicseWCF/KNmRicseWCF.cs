@@ -21,7 +21,7 @@ namespace Kactus
         static void Main(string[] args)
         {
             ServiceHost host = Abrir(args[0], args[1], args[2]);
-            Salida.WriteLine("KNmRicseWCF escuchando en net.tcp://localhost:" + args[0] + "/KNmRicseWCF (Enter para terminar)");
+            Salida.WriteLine("KNmRicseWCF escuchando en " + host.Description.Endpoints[0].Address + " (Enter para terminar)");
             Console.ReadLine();
             host.Close();
         }
